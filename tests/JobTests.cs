@@ -26,7 +26,9 @@ public class JobTests : Play
         Assert.Equal("Game", Host.Scene);
         Assert.DoesNotContain("GUI Texture", Run("show"));
 
-        ClickAndWait(145, 45);
+        Run("mouse 145 45", "click 0", "wait 10");
+        Assert.Equal("Game", Host.Scene);
+        Run("wait 60");
         Assert.Equal("MainMenu", Host.Scene);
     }
 
