@@ -67,7 +67,7 @@ public class RuleTests : Play
         Assert.Equal(2 + 5 - 1, GameController.I.Factions[0].SavedUp);
     }
 
-    static int Field(string name) => (int)typeof(FightManager).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(FightManager.I);
+    static int Sum(string name) => (int)typeof(FightManager).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(FightManager.I);
 
     [Fact]
     public void TheHigherSumWinsAndATieGoesToTheDefender()
@@ -80,7 +80,7 @@ public class RuleTests : Play
             (attacker.Dice, attacker.FactionIndex, defender.Dice, defender.FactionIndex) = (2, 1, 1, 2);
             FightManager.I.StartFight(attacker, defender);
             Until(() => !FightManager.I.Fighting);
-            int attackerSum = Field("AttackerSum"), defenderSum = Field("DefenderSum");
+            int attackerSum = Sum("AttackerSum"), defenderSum = Sum("DefenderSum");
             bool attackerWon = defender.FactionIndex == 1;
             Assert.Equal(attackerSum > defenderSum, attackerWon);
             Assert.Equal((1, 1), (attacker.Dice, defender.Dice));
