@@ -38,7 +38,7 @@ public abstract class Play : IDisposable
     protected static HexPosition Hex(int x, int y) => new HexPosition(x, y);
 
     /// <summary>Clicks a screen point, then waits for the scene change's fade.</summary>
-    protected static void ClickAndWait(int x, int y, int button = 0) => Run($"mouse {x} {y}", $"click {button}", "wait 70");
+    protected static void ClickAndWait(int x, int y) => Run($"mouse {x} {y}", "click 0", "wait 70");
 
     /// <summary>Moves the mouse onto a world point as the main camera shows it.</summary>
     protected static void MouseOn(Vector3 world)
@@ -47,13 +47,12 @@ public abstract class Play : IDisposable
         Run($"mouse {(int)Math.Round(at.x)} {(int)Math.Round(at.y)}");
     }
 
-    protected static void Click(AreaScript area, int button = 0)
+    /// <summary>Left-clicks the first hex of a game's area.</summary>
+    protected static void Click(AreaScript area)
     {
-        MouseOn(Area(area).HexPositions[0].WorldPosition);
-        Run($"click {button}");
+        MouseOn(GameController.LoadedGame.Areas[GameController.I.Areas.IndexOf(area)].HexPositions[0].WorldPosition);
+        Run("click 0");
     }
-
-    protected static HexArea Area(AreaScript area) => GameController.LoadedGame.Areas[GameController.I.Areas.IndexOf(area)];
 
     protected static AreaScript Named(string name) => GameController.I.Areas.Single(a => a.name == name);
 
