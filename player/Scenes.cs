@@ -47,9 +47,7 @@ public static class Scenes
         var gameOver = Button<GameOverButton>("Game Over", new Vector3(0, 0, -5));
         gameOver.Scene = "MainMenu";
         gameOver.transform.parent = camera.transform;
-        var menu = Button<LoadScene>("Menu", new Vector3(-11, -7, -5));
-        menu.LoadLevel = "MainMenu";
-        menu.transform.parent = camera.transform;
+        MenuButton(camera);
     }
 
     static void Editor()
@@ -57,6 +55,12 @@ public static class Scenes
         var camera = MainCamera(8);
         camera.AddComponent<CameraScript>().UseClickMoving = false;
         new GameObject("EditorController", typeof(EditorController));
+        MenuButton(camera);
+    }
+
+    /// <summary>A LoadScene button back to the menu, kept on screen as a child of the camera.</summary>
+    static void MenuButton(GameObject camera)
+    {
         var menu = Button<LoadScene>("Menu", new Vector3(-11, -7, -5));
         menu.LoadLevel = "MainMenu";
         menu.transform.parent = camera.transform;
