@@ -38,16 +38,15 @@ public static class Scenes
     {
         var camera = MainCamera(8);
         camera.AddComponent<CameraScript>().UseClickMoving = true;
+        var ui = UICamera(camera);
         new GameObject("GameController", typeof(GameController));
         new GameObject("AIController", typeof(AIController));
-        var fightManager = new GameObject("FightManager", typeof(FightManager));
+        var fightManager = new GameObject("FightManager", typeof(FightManager)) { layer = ui.layer };
         fightManager.transform.position = new Vector3(0, -5, -5);
-        fightManager.transform.parent = camera.transform;
-        Button<EndButton>("End Turn", new Vector3(11, -7, -5)).transform.parent = camera.transform;
-        var gameOver = Button<GameOverButton>("Game Over", new Vector3(0, 0, -5));
-        gameOver.Scene = "MainMenu";
-        gameOver.transform.parent = camera.transform;
-        MenuButton(camera);
+        fightManager.transform.parent = ui.transform;
+        OnUI(Button<EndButton>("End Turn", new Vector3(11, -7, -5)), ui);
+        OnUI(Button<GameOverButton>("Game Over", new Vector3(0, 0, -5)), ui).Scene = "MainMenu";
+        MenuButton(ui);
     }
 
     static void Editor()
@@ -55,15 +54,34 @@ public static class Scenes
         var camera = MainCamera(8);
         camera.AddComponent<CameraScript>().UseClickMoving = false;
         new GameObject("EditorController", typeof(EditorController));
-        MenuButton(camera);
+        MenuButton(UICamera(camera));
     }
 
-    /// <summary>A LoadScene button back to the menu, kept on screen as a child of the camera.</summary>
-    static void MenuButton(GameObject camera)
+    /// <summary>A LoadScene button back to the menu, kept on screen under the UI camera.</summary>
+    static void MenuButton(GameObject ui) => OnUI(Button<LoadScene>("Menu", new Vector3(-11, -7, -5)), ui).LoadLevel = "MainMenu";
+
+    /// <summary>
+    /// A camera that draws the UI layer alone, above the main camera, which no longer draws it; it is
+    /// never moved or zoomed, so what is under it stays on screen.
+    /// </summary>
+    static GameObject UICamera(GameObject main)
     {
-        var menu = Button<LoadScene>("Menu", new Vector3(-11, -7, -5));
-        menu.LoadLevel = "MainMenu";
-        menu.transform.parent = camera.transform;
+        var ui = new GameObject("UI Camera", typeof(Camera)) { tag = "UICamera", layer = 5 };
+        ui.transform.position = main.transform.position;
+        var camera = ui.GetComponent<Camera>();
+        camera.orthographicSize = 8;
+        camera.depth = main.GetComponent<Camera>().depth + 1;
+        camera.cullingMask = 1 << ui.layer;
+        main.GetComponent<Camera>().cullingMask &= ~camera.cullingMask;
+        return ui;
+    }
+
+    /// <summary>A button and its label on the UI camera's layer, under it.</summary>
+    static T OnUI<T>(T button, GameObject ui) where T : Component
+    {
+        button.gameObject.layer = button.transform.GetChild(0).gameObject.layer = ui.layer;
+        button.transform.parent = ui.transform;
+        return button;
     }
 
     static GameObject MainCamera(float size)

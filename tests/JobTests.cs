@@ -133,6 +133,7 @@ public class JobTests : Play
         Assert.Equal(1.5f, camera.transform.position.x, 3);
         Run("mouse 640 360", "key Q 5");
         Assert.True(camera.orthographicSize < 8);
+        Assert.Contains("End Turn at (1135, 45)", Run("show"));
         Run("scroll -3", "wait 30");
         Assert.Equal(10, camera.orthographicSize);
         Run("press 1", "mouse 540 360", "release 1");

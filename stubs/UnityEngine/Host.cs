@@ -103,7 +103,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Each object with a renderer: its name, screen position, colour, scale where not 1, and a
+        /// Each object with a renderer that a camera draws: its name, screen position through the
+        /// highest camera that renders its layer, colour, scale where not 1, and a
         /// TextMesh's text; the GUI controls of the last OnGUI; the sounds played since the last call.
         /// </summary>
         public static string Show()
@@ -111,15 +112,17 @@ namespace UnityEngine
             var camera = Camera.main;
             var screen = new StringBuilder(FormattableString.Invariant($"scene {Scene}, frame {frame}"));
             screen.AppendLine(camera == null ? string.Empty : FormattableString.Invariant($", camera at {camera.transform.position}, size {camera.orthographicSize:0.##}"));
+            var cameras = Camera.All;
             foreach (var g in objects)
             {
                 var renderer = g.GetComponent<Renderer>();
-                if (renderer == null)
+                var through = cameras.FirstOrDefault(c => c.Renders(g));
+                if (renderer == null || through == null)
                 {
                     continue;
                 }
                 var textMesh = g.GetComponent<TextMesh>();
-                var at = camera == null ? g.transform.position : camera.WorldToScreenPoint(g.transform.position);
+                var at = through.WorldToScreenPoint(g.transform.position);
                 var scale = g.transform.lossyScale;
                 screen.Append(FormattableString.Invariant($"{g.name} at ({at.x:0}, {at.y:0}) {(textMesh == null ? renderer.ShownColor : textMesh.color)}"));
                 screen.Append((scale - new Vector3(1, 1, 1)).sqrMagnitude > 1e-6f ? " scale " + scale : string.Empty);
@@ -136,17 +139,17 @@ namespace UnityEngine
         static List<MonoBehaviour> Started() => Behaviours().Where(b => b.started && !b.destroyed).ToList();
 
         /// <summary>
-        /// The object under the mouse, inside its PolygonCollider2D as Camera.main sees it, the one
-        /// nearest the camera first, gets OnMouseEnter, OnMouseOver, OnMouseExit and OnMouseDown.
+        /// The object under the mouse, inside its PolygonCollider2D, tried camera by camera from the
+        /// highest depth, each seeing only the layers it renders, the one nearest the camera first,
+        /// gets OnMouseEnter, OnMouseOver, OnMouseExit and OnMouseDown.
         /// </summary>
         static void MouseMessages()
         {
-            var camera = Camera.main;
             GameObject hit = null;
-            if (camera != null)
+            foreach (var camera in Camera.All.TakeWhile(c => hit == null))
             {
                 var point = camera.ScreenPointToRay(Input.mousePosition).GetPoint(0);
-                hit = objects.Where(g => g.GetComponent<PolygonCollider2D>()?.Contains(point) == true).OrderBy(g => g.transform.position.z).FirstOrDefault();
+                hit = objects.Where(g => camera.Renders(g) && g.GetComponent<PolygonCollider2D>()?.Contains(point) == true).OrderBy(g => g.transform.position.z).FirstOrDefault();
             }
             if (hovered != hit)
             {

@@ -14,9 +14,17 @@ namespace UnityEngine
     {
         public float orthographicSize = 5;
         public Color backgroundColor;
+        /// <summary>One bit a layer: the layers this camera draws and hits with the mouse.</summary>
+        public int cullingMask = -1;
+        public float depth;
 
         /// <summary>The camera on the GameObject tagged "MainCamera".</summary>
         public static Camera main => GameObject.FindGameObjectWithTag("MainCamera")?.GetComponent<Camera>();
+
+        /// <summary>Every camera in the scene, the highest depth first.</summary>
+        internal static List<Camera> All => Host.objects.Select(g => g.GetComponent<Camera>()).Where(c => c != null).OrderByDescending(c => c.depth).ToList();
+
+        internal bool Renders(GameObject gameObject) => (cullingMask & 1 << gameObject.layer) != 0;
 
         float UnitsPerPixel => orthographicSize * 2 / Screen.height;
 
