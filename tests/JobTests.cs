@@ -218,11 +218,11 @@ public class JobTests : Play
         Field(5, "\\b1");
         Field(6, "\\b0");
         Run("mouse 190 533", "click 0");
+        Field(6, "\\b1");
+        Run("mouse 190 533", "click 0");
         Assert.Contains("GUI Button [250,100 120x25] Bridge: 0-1", Run("show"));
         Run("mouse 310 608", "click 0");
-        Assert.Empty(EditorController.I.Bridges);
-        Field(5, "\\b1");
-        Run("mouse 190 533", "click 0");
+        Assert.Equal((1, 0), (EditorController.I.Bridges.Single().From, EditorController.I.Bridges.Single().To));
         Field(0, "\\b\\b\\b\\b\\b\\b\\bIsles");
         Run("mouse 190 483", "click 0");
 
@@ -230,7 +230,7 @@ public class JobTests : Play
         Assert.Equal("Isles", map.MapName);
         Assert.Equal(new[] { ("Navy", 7, 0.5f), ("New Faction", 0, 1f) }, map.Factions.Select(f => (f.Name, f.SavedUp, f.Color.r)));
         Assert.Equal(2, map.Areas.Length);
-        Assert.Equal((0, 1), (map.Bridges.Single().From, map.Bridges.Single().To));
+        Assert.Equal((1, 0), (map.Bridges.Single().From, map.Bridges.Single().To));
         Assert.Equal(1, map.Turn);
     }
 }

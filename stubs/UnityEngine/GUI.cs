@@ -1,5 +1,6 @@
 // Stand-in of the Unity engine: immediate-mode GUI, called from OnGUI. Nothing is drawn: each
-// control is noted for Host.Show, and a left click inside a control's rect acts on it that frame.
+// control is noted for Host.Show, and a left click inside a control's rect acts on the first such
+// control that frame.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -11,18 +12,28 @@ namespace UnityEngine
     {
         internal static readonly List<string> controls = new List<string>();
         internal static Rect? focus;
+        static bool used;
 
         /// <summary>Starts a frame's GUI: a left click drops the keyboard focus, unless it lands on a TextField.</summary>
         internal static void Begin()
         {
             controls.Clear();
+            used = false;
             if (Input.GetMouseButtonDown(0))
             {
                 focus = null;
             }
         }
 
-        static bool Clicked(Rect position) => Input.GetMouseButtonDown(0) && position.Contains(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
+        /// <summary>A left click inside the rect; the first control that takes it uses it for the rest of the frame.</summary>
+        static bool Clicked(Rect position)
+        {
+            if (used || !Input.GetMouseButtonDown(0) || !position.Contains(Input.mousePosition.x, Screen.height - Input.mousePosition.y))
+            {
+                return false;
+            }
+            return used = true;
+        }
 
         static void Note(string control, Rect position, string text) => controls.Add(control + " " + position + " " + text);
 
