@@ -183,7 +183,7 @@ public class AreaScript : MonoBehaviour
             targetColor = new Color(0f, 0f, 0f, 1f);
         }
 
-        meshRenderer.material.color = targetColor;
+        lineRenderer.material.color = targetColor;
     }
 
     private void Select()
@@ -253,11 +253,6 @@ public class AreaScript : MonoBehaviour
 
     private void OnMouseExit()
     {
-        if (!IsPlayer || !CanAttack)
-        {
-            return;
-        }
-
         Hover = false;
     }
 

@@ -101,10 +101,10 @@ public class CameraScript : MonoBehaviour {
         // Keyboard zoom replaces the wheel value. If both pairs are held, Plus/E wins because it
         // is checked last.
         if (Input.GetKey(KeyCode.Minus) || Input.GetKey(KeyCode.Q)) {
-            scroll = KeyboardZoomFactor;
+            scroll = -KeyboardZoomFactor;
         }
         if (Input.GetKey(KeyCode.Plus) || Input.GetKey(KeyCode.E)) {
-            scroll = -KeyboardZoomFactor;
+            scroll = KeyboardZoomFactor;
         }
         if (Mathf.Abs(scroll) > 0.005f) {
             scrollVelocity = scroll;

@@ -96,9 +96,9 @@ public class HexPosition {
 
     public static bool operator ==(HexPosition a, HexPosition b) {
 
-        // A null on either side gives false, so even null == null is false.
+        // A null on one side gives false; null == null is true.
         if (ReferenceEquals(a, null) || ReferenceEquals(b, null)) {
-            return false;
+            return ReferenceEquals(a, b);
         }
         return a.X == b.X && a.Y == b.Y;
     }

@@ -81,6 +81,7 @@ public class JobTests : Play
         Click(attacker);
         Assert.True(attacker.Selected);
         Assert.True(defender.Attackable);
+        Assert.Equal((attacker.Faction.Color, Color.black), (attacker.GetComponent<MeshRenderer>().material.color, attacker.GetComponentInChildren<LineRenderer>().material.color));
         Click(defender);
         Assert.True(FightManager.I.Fighting);
         Until(() => !FightManager.I.Fighting);
@@ -132,6 +133,8 @@ public class JobTests : Play
         Run("mouse 2 360", "wait 200");
         Assert.Equal(1.5f, camera.transform.position.x, 3);
         Run("mouse 640 360", "key Q 5");
+        Assert.True(camera.orthographicSize > 8);
+        Run("key E 20");
         Assert.True(camera.orthographicSize < 8);
         Assert.Contains("End Turn at (1135, 45)", Run("show"));
         Run("scroll -3", "wait 30");
