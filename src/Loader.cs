@@ -33,32 +33,30 @@ public class Loader {
                     name = data[1];
                     break;
                 case "faction":
-                    string[] faction = data[1].Split('+');
+                    string[] factionData = data[1].Split('+');
                     string fname = string.Empty;
                     float r = 0, g = 0, b = 0;
-                    int fMask = 0;
-                    // Value is "name+r,g,b+mask". With fewer than three parts, the faction is
-                    // still added, with an empty name, black colour and mask 0. Unparsable numbers
-                    // also become 0.
-                    if(faction.Length >= 3){
-                        fname = faction[0];
-                        string[] colorData = faction[1].Split(',');
+                    int savedUp = 0;
+                    // Value is "name+r,g,b+savedUp". With fewer than three parts, the faction
+                    // is still added, with an empty name, black colour and savedUp 0. Unparsable
+                    // numbers also become 0.
+                    if(factionData.Length >= 3){
+                        fname = factionData[0];
+                        string[] colorData = factionData[1].Split(',');
                         if(colorData.Length >= 3){
                             float.TryParse(colorData[0], out r);
                             float.TryParse(colorData[1], out g);
                             float.TryParse(colorData[2], out b);
                         }
 
-                        int.TryParse(faction[2], out fMask);
+                        int.TryParse(factionData[2], out savedUp);
                     }
 
                     Color color = new Color(r, g, b);
-                    Faction fact = new Faction(fname, color, fMask);
-
-                    factions.Add(fact);
+                    factions.Add(new Faction(fname, color, savedUp));
                     break;
                 case "area":
-                    // Value is "name+structure+player+hexes[+seat]". With fewer than four parts,
+                    // Value is "name+faction+dice+hexes[+noMesh]". With fewer than four parts,
                     // the line is dropped. Hexes are "x,y" pairs joined by '&'. Malformed pairs
                     // become (0,0).
                     string[] areaData = data[1].Split('+');
@@ -70,28 +68,26 @@ public class Loader {
 
                     string[] posStrings = areaData[3].Split('&');
                     HexPosition[] areaHexes = new HexPosition[posStrings.Length];
-                    for(int ptn = 0; ptn < posStrings.Length; ptn++){
-                        int ptnx = 0, ptny = 0;
-                        string[] ptnXY = posStrings[ptn].Split(',');
-                        if(ptnXY.Length > 1){
-                            int.TryParse(ptnXY[0], out ptnx);
-                            int.TryParse(ptnXY[1], out ptny);
+                    for(int i = 0; i < posStrings.Length; i++){
+                        int x = 0, y = 0;
+                        string[] xy = posStrings[i].Split(',');
+                        if(xy.Length > 1){
+                            int.TryParse(xy[0], out x);
+                            int.TryParse(xy[1], out y);
                         }
 
-                        areaHexes[ptn] = new HexPosition(ptnx, ptny);
+                        areaHexes[i] = new HexPosition(x, y);
                     }
 
-                    int structureType = 0;
-                    int plidx = 0;
-                    int.TryParse(areaData[2], out plidx);
-                    int seatValue = 0;
-                    int.TryParse(areaData[1], out structureType);
-                    // The optional fifth part sets the seat flag when nonzero.
+                    int factionIndex = 0;
+                    int dice = 0;
+                    int.TryParse(areaData[2], out dice);
+                    int noMesh = 0;
+                    int.TryParse(areaData[1], out factionIndex);
+                    // The optional fifth part sets NoMesh when nonzero.
                     if(areaData.Length > 4)
-                        int.TryParse(areaData[4], out seatValue);
-                    HexArea area = new HexArea(areaHexes, areaName, plidx, structureType, seatValue!=0);
-
-                    areas.Add(area);
+                        int.TryParse(areaData[4], out noMesh);
+                    areas.Add(new HexArea(areaHexes, areaName, dice, factionIndex, noMesh != 0));
                     break;
                 case "turn":
                     int.TryParse(data[1], out turn);
@@ -100,17 +96,16 @@ public class Loader {
                     int.TryParse(data[1], out player);
                     break;
                 case "bridge":
-                    // Value is "a+b". Missing or bad parts become 0, and the bridge is still
+                    // Value is "from+to". Missing or bad parts become 0, and the bridge is still
                     // added.
                     string[] bridgeStrings = data[1].Split('+');
-                    int aidx = 0, bidx = 0;
+                    int from = 0, to = 0;
                     if(bridgeStrings.Length >= 2){
-                        int.TryParse(bridgeStrings[0], out aidx);
-                        int.TryParse(bridgeStrings[1], out bidx);
+                        int.TryParse(bridgeStrings[0], out from);
+                        int.TryParse(bridgeStrings[1], out to);
                     }
 
-                    Bridge bridge = new Bridge(aidx, bidx);
-                    bridges.Add(bridge);
+                    bridges.Add(new Bridge(from, to));
                     break;
                 default:
                     break;
