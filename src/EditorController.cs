@@ -150,61 +150,61 @@ public class EditorController : MonoBehaviour
     /// </summary>
     private void OnGUI()
     {
-        float labelWidth = 120f;
-        float tbWidth    = 130f;
-        float lineHeight = 25f;
-        float tf         = 800f;
-        float bf         = 120f;
-        float line       = 25f;
-        float kw         = 200f;
-        float er         = 200f;
+        float textFieldWidth = 120f;
+        float labelWidth     = 130f;
+        float lineHeight     = 25f;
+        float toolbarWidth   = 800f;
+        float buttonWidth    = 120f;
+        float factionRowY    = 25f;
+        float sliderWidth    = 200f;
+        float toggleWidth    = 200f;
 
-        GUI.Label(   new Rect(0, lineHeight * 0f, tbWidth, lineHeight), "Map Name: ");
-        MapName = GUI.TextField(new Rect(tbWidth, lineHeight * 0f, labelWidth, lineHeight), MapName);
+        GUI.Label(   new Rect(0, lineHeight * 0f, labelWidth, lineHeight), "Map Name: ");
+        MapName = GUI.TextField(new Rect(labelWidth, lineHeight * 0f, textFieldWidth, lineHeight), MapName);
 
         if (MapName.Length > 20)
         {
             MapName = MapName.Substring(0, 20);
         }
 
-        GUI.Label(   new Rect(0, lineHeight * 1f, tbWidth, lineHeight), "New Area Faction ID: ");
+        GUI.Label(   new Rect(0, lineHeight * 1f, labelWidth, lineHeight), "New Area Faction ID: ");
         // A failed parse sets the out value to 0, so clearing or mistyping the field resets it to
         // 0 at once.
-        string factionIDString = GUI.TextField(new Rect(tbWidth, lineHeight * 1f, labelWidth, lineHeight), FactionID.ToString());
+        string factionIDString = GUI.TextField(new Rect(labelWidth, lineHeight * 1f, textFieldWidth, lineHeight), FactionID.ToString());
 
         int.TryParse(factionIDString, out FactionID);
 
-        GUI.Label(   new Rect(0, lineHeight * 2f, tbWidth, lineHeight), "New Area Dice Count: ");
-        string diceString = GUI.TextField(new Rect(tbWidth, lineHeight * 2f, labelWidth, lineHeight), Dice.ToString());
+        GUI.Label(   new Rect(0, lineHeight * 2f, labelWidth, lineHeight), "New Area Dice Count: ");
+        string diceString = GUI.TextField(new Rect(labelWidth, lineHeight * 2f, textFieldWidth, lineHeight), Dice.ToString());
 
         int.TryParse(diceString, out Dice);
 
-        GUI.Label(   new Rect(0, lineHeight * 3f, tbWidth, lineHeight), "New Area Name: ");
-        AreaName = GUI.TextField(new Rect(tbWidth, lineHeight * 3f, labelWidth, lineHeight), AreaName);
+        GUI.Label(   new Rect(0, lineHeight * 3f, labelWidth, lineHeight), "New Area Name: ");
+        AreaName = GUI.TextField(new Rect(labelWidth, lineHeight * 3f, textFieldWidth, lineHeight), AreaName);
 
         if (AreaName.Length > 20)
         {
             AreaName = AreaName.Substring(0, 20);
         }
 
-        seaTile = GUI.Toggle(new Rect(tbWidth + labelWidth, lineHeight * 3f, er, lineHeight), seaTile, "New Area Is Sea Tile");
+        seaTile = GUI.Toggle(new Rect(labelWidth + textFieldWidth, lineHeight * 3f, toggleWidth, lineHeight), seaTile, "New Area Is Sea Tile");
 
         if (Factions.Count > 0)
         {
-            string[] btns = new string[Factions.Count];
+            string[] factionLabels = new string[Factions.Count];
 
             for (int i = 0; i < Factions.Count; ++i)
             {
-                Faction f = Factions[i];
+                Faction faction = Factions[i];
 
                 // Colour parts are rounded to two places for the label, e.g. 0.734 becomes 0.73.
-                btns[i] = f.Name + " (" + f.SavedUp + ") [" + Mathf.Round(f.Color.r * 100f) * 0.01f + "," + Mathf.Round(f.Color.g * 100f) * 0.01f + "," + Mathf.Round(f.Color.b * 100f) * 0.01f + "]";
+                factionLabels[i] = faction.Name + " (" + faction.SavedUp + ") [" + Mathf.Round(faction.Color.r * 100f) * 0.01f + "," + Mathf.Round(faction.Color.g * 100f) * 0.01f + "," + Mathf.Round(faction.Color.b * 100f) * 0.01f + "]";
             }
 
-            selectedFactionIndex = GUI.Toolbar(new Rect(tbWidth + labelWidth, 0f, tf, lineHeight), selectedFactionIndex, btns);
+            selectedFactionIndex = GUI.Toolbar(new Rect(labelWidth + textFieldWidth, 0f, toolbarWidth, lineHeight), selectedFactionIndex, factionLabels);
         }
 
-        if (GUI.Button(new Rect(labelWidth + tbWidth + tf, 0f, bf, lineHeight), "Add New Faction"))
+        if (GUI.Button(new Rect(textFieldWidth + labelWidth + toolbarWidth, 0f, buttonWidth, lineHeight), "Add New Faction"))
         {
             SoundPlayer.Click();
 
@@ -217,16 +217,16 @@ public class EditorController : MonoBehaviour
             // RemoveAt.
             int index = selectedFactionIndex;
 
-            GUI.Label(new Rect(tbWidth + labelWidth, line, tbWidth, lineHeight), "Faction Name: ");
-            Factions[index].Name = GUI.TextField(new Rect((tbWidth * 2f) + labelWidth, line, labelWidth, lineHeight), Factions[index].Name);
+            GUI.Label(new Rect(labelWidth + textFieldWidth, factionRowY, labelWidth, lineHeight), "Faction Name: ");
+            Factions[index].Name = GUI.TextField(new Rect((labelWidth * 2f) + textFieldWidth, factionRowY, textFieldWidth, lineHeight), Factions[index].Name);
             
             if (Factions[index].Name.Length > 20)
             {
                 Factions[index].Name = Factions[index].Name.Substring(0, 20);
             }
 
-            GUI.Label(new Rect((tbWidth * 2f) + labelWidth*2, line, tbWidth, lineHeight), "Faction Bank: ");
-            string bankString = GUI.TextField(new Rect((tbWidth * 3f) + labelWidth*2, line, labelWidth, lineHeight), Factions[index].SavedUp.ToString());
+            GUI.Label(new Rect((labelWidth * 2f) + textFieldWidth*2, factionRowY, labelWidth, lineHeight), "Faction Bank: ");
+            string bankString = GUI.TextField(new Rect((labelWidth * 3f) + textFieldWidth*2, factionRowY, textFieldWidth, lineHeight), Factions[index].SavedUp.ToString());
 
             // TryParse writes straight into the faction's field; bad text gives 0, then the value
             // is clamped to 0..9999.
@@ -242,14 +242,14 @@ public class EditorController : MonoBehaviour
                 Factions[index].SavedUp = 9999;
             }
 
-            GUI.Label(new Rect((tbWidth * 3f) + labelWidth * 3, line, tbWidth, lineHeight), "Faction R: ");
-            Factions[index].Color.r = GUI.HorizontalSlider(new Rect((tbWidth*4f) + labelWidth*3, line, kw, lineHeight), Factions[index].Color.r, 0f, 1f);
-            GUI.Label(new Rect((tbWidth * 3f) + labelWidth * 3, line + lineHeight, tbWidth, lineHeight), "Faction G: ");
-            Factions[index].Color.g = GUI.HorizontalSlider(new Rect((tbWidth*4f) + labelWidth*3, line + lineHeight, kw, lineHeight), Factions[index].Color.g, 0f, 1f);
-            GUI.Label(new Rect((tbWidth * 3f) + labelWidth * 3, line + lineHeight + lineHeight, tbWidth, lineHeight), "Faction B: ");
-            Factions[index].Color.b = GUI.HorizontalSlider(new Rect((tbWidth*4f) + labelWidth*3, line + lineHeight + lineHeight, kw, lineHeight), Factions[index].Color.b, 0f, 1f);
+            GUI.Label(new Rect((labelWidth * 3f) + textFieldWidth * 3, factionRowY, labelWidth, lineHeight), "Faction R: ");
+            Factions[index].Color.r = GUI.HorizontalSlider(new Rect((labelWidth*4f) + textFieldWidth*3, factionRowY, sliderWidth, lineHeight), Factions[index].Color.r, 0f, 1f);
+            GUI.Label(new Rect((labelWidth * 3f) + textFieldWidth * 3, factionRowY + lineHeight, labelWidth, lineHeight), "Faction G: ");
+            Factions[index].Color.g = GUI.HorizontalSlider(new Rect((labelWidth*4f) + textFieldWidth*3, factionRowY + lineHeight, sliderWidth, lineHeight), Factions[index].Color.g, 0f, 1f);
+            GUI.Label(new Rect((labelWidth * 3f) + textFieldWidth * 3, factionRowY + lineHeight + lineHeight, labelWidth, lineHeight), "Faction B: ");
+            Factions[index].Color.b = GUI.HorizontalSlider(new Rect((labelWidth*4f) + textFieldWidth*3, factionRowY + lineHeight + lineHeight, sliderWidth, lineHeight), Factions[index].Color.b, 0f, 1f);
 
-            if (GUI.Button(new Rect((tbWidth*4f) + labelWidth*3 + kw, line, bf, lineHeight), "Remove Faction"))
+            if (GUI.Button(new Rect((labelWidth*4f) + textFieldWidth*3 + sliderWidth, factionRowY, buttonWidth, lineHeight), "Remove Faction"))
             {
                 SoundPlayer.Capture();
 
@@ -264,7 +264,7 @@ public class EditorController : MonoBehaviour
 
             // The toggle is shown checked only for the faction in turn; clicking it makes the
             // selected faction start.
-            if (GUI.Toggle(new Rect((tbWidth * 4f) + labelWidth * 3 + kw, line + lineHeight, er, lineHeight), turn == index, "Starts The Game"))
+            if (GUI.Toggle(new Rect((labelWidth * 4f) + textFieldWidth * 3 + sliderWidth, factionRowY + lineHeight, toggleWidth, lineHeight), turn == index, "Starts The Game"))
             {
                 if (turn != index)
                 {
@@ -275,18 +275,18 @@ public class EditorController : MonoBehaviour
             }
         }
 
-        GUI.Label(new Rect(0, lineHeight * 5f, tbWidth, lineHeight), "Bridge from ID: ");
+        GUI.Label(new Rect(0, lineHeight * 5f, labelWidth, lineHeight), "Bridge from ID: ");
 
-        string fromID = GUI.TextField(new Rect(tbWidth, lineHeight * 5f, labelWidth, lineHeight), currentBridgeFrom.ToString());
+        string fromID = GUI.TextField(new Rect(labelWidth, lineHeight * 5f, textFieldWidth, lineHeight), currentBridgeFrom.ToString());
 
         int.TryParse(fromID, out currentBridgeFrom);
 
-        GUI.Label(new Rect(0, lineHeight * 6f, tbWidth, lineHeight), "Bridge to ID: ");
-        string toID = GUI.TextField(new Rect(tbWidth, lineHeight * 6f, labelWidth, lineHeight), currentBridgeTo.ToString());
+        GUI.Label(new Rect(0, lineHeight * 6f, labelWidth, lineHeight), "Bridge to ID: ");
+        string toID = GUI.TextField(new Rect(labelWidth, lineHeight * 6f, textFieldWidth, lineHeight), currentBridgeTo.ToString());
 
         int.TryParse(toID, out currentBridgeTo);
 
-        if(GUI.Button(new Rect(tbWidth, lineHeight * 7f, bf, lineHeight), "Make Bridge"))
+        if(GUI.Button(new Rect(labelWidth, lineHeight * 7f, buttonWidth, lineHeight), "Make Bridge"))
         {
             // A bridge needs two different valid area indices; the Bridge constructor receives To
             // first, then From.
@@ -303,7 +303,7 @@ public class EditorController : MonoBehaviour
 
         for (int i = 0; i < Bridges.Count; ++i)
         {
-            if (GUI.Button(new Rect(tbWidth + labelWidth, line + (lineHeight*(3+i)), bf, lineHeight), "Bridge: " + Bridges[i].From + "-" + Bridges[i].To))
+            if (GUI.Button(new Rect(labelWidth + textFieldWidth, factionRowY + (lineHeight*(3+i)), buttonWidth, lineHeight), "Bridge: " + Bridges[i].From + "-" + Bridges[i].To))
             {
                 SoundPlayer.Click();
 
@@ -313,7 +313,7 @@ public class EditorController : MonoBehaviour
             }
         }
 
-        if (GUI.Button(new Rect(tbWidth, lineHeight * 9f, bf, lineHeight), "Save Map"))
+        if (GUI.Button(new Rect(labelWidth, lineHeight * 9f, buttonWidth, lineHeight), "Save Map"))
         {
             SoundPlayer.Click();
             
