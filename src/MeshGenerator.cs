@@ -10,8 +10,8 @@ public class MeshGenerator {
     }
 
     /// <summary>
-    /// The label goes on the hex whose centre is nearest the area's centre. farDist starts at
-    /// MaxValue and keeps the smaller distance.
+    /// The label goes on the hex whose centre is nearest the area's centre. nearestDist starts
+    /// at MaxValue and keeps the smaller distance.
     /// </summary>
     public static EditorTile GenerateEditorTile(HexArea area){
         GameObject go = GenerateArea(area.HexPositions);
@@ -20,22 +20,22 @@ public class MeshGenerator {
 
         MeshRenderer rend = go.GetComponent<MeshRenderer>();
         Vector3 origin = go.transform.position;
-        Vector3 farthest = origin;
-        float farDist = float.MaxValue;
+        Vector3 nearest = origin;
+        float nearestDist = float.MaxValue;
         foreach(HexPosition hp in area.HexPositions){
             Vector3 pos = hp.WorldPosition;
             float dist = Vector3.Distance(pos, origin);
-            if(dist > farDist){
+            if(dist > nearestDist){
                 continue;
             }
             else{
-                farDist = dist;
-                farthest = pos;
+                nearestDist = dist;
+                nearest = pos;
             }
         }
 
         GameObject textObject = new GameObject("Text");
-        textObject.transform.position = farthest;
+        textObject.transform.position = nearest;
         TextMesh textMesh = textObject.AddComponent<TextMesh>();
         MeshRenderer textRenderer = textMesh.GetComponent<MeshRenderer>();
         // Draws the label above the area mesh.
@@ -59,26 +59,26 @@ public class MeshGenerator {
         // Uses the same nearest-hex choice as the editor tile. The text sits 0.75 below the
         // structure.
         Vector3 origin = go.transform.position;
-        Vector3 farthest = origin;
-        float farDist = float.MaxValue;
+        Vector3 nearest = origin;
+        float nearestDist = float.MaxValue;
         foreach(HexPosition hp in area.HexPositions){
             Vector3 pos = hp.WorldPosition;
             float dist = Vector3.Distance(pos, origin);
-            if(dist > farDist){
+            if(dist > nearestDist){
                 continue;
             }
             else{
-                farDist = dist;
-                farthest = pos;
+                nearestDist = dist;
+                nearest = pos;
             }
         }
 
         GameObject structureObject = new GameObject("Structure", typeof(StructureIndicator3d));
-        structureObject.transform.position = farthest;
+        structureObject.transform.position = nearest;
         structureObject.transform.parent = go.transform;
 
         GameObject textObject = new GameObject("Text", typeof(TextMesh));
-        textObject.transform.position = farthest + new Vector3(0, -0.75f, 0);
+        textObject.transform.position = nearest + new Vector3(0, -0.75f, 0);
         textObject.transform.parent = go.transform;
         AreaTextMesh textMesh = textObject.AddComponent<AreaTextMesh>();
         textMesh.Setup(area);
@@ -161,8 +161,8 @@ public class MeshGenerator {
      }
  
      static GameObject BorderObject(Vector3[] borderVertices){
-         GameObject di = new GameObject("Border");
-         LineRenderer renderer = di.AddComponent<LineRenderer>();
+         GameObject borderObject = new GameObject("Border");
+         LineRenderer renderer = borderObject.AddComponent<LineRenderer>();
          renderer.material = MakeMaterial(Color.black);
          renderer.SetWidth(0.1f, 0.1f);
          renderer.SetColors(Color.black, Color.black);
@@ -175,7 +175,7 @@ public class MeshGenerator {
              renderer.SetPosition(i, borderVertices[i]);
          }
          renderer.useWorldSpace = false;
-         return di;
+         return borderObject;
      }
  
      /// <summary>
