@@ -58,7 +58,7 @@ public class AreaScript : MonoBehaviour
         {
             // Attacking needs the fight system free, at least 2 dice, its owner's turn, and an
             // enemy neighbour.
-            return FightManager.I.Available && this.Dice > 1 && MyTurn && this.Connections.Any(connection => !(connection.FactionIndex == FactionIndex));
+            return FightManager.I.Available && this.Dice > 1 && MyTurn && this.Connections.Any(connection => connection.FactionIndex != FactionIndex);
         }
     }
 
@@ -88,7 +88,7 @@ public class AreaScript : MonoBehaviour
     {
         get
         {
-            return Connections.Where(connection => !(connection.FactionIndex == FactionIndex)).ToArray();
+            return Connections.Where(connection => connection.FactionIndex != FactionIndex).ToArray();
         }
     }
 
@@ -146,7 +146,7 @@ public class AreaScript : MonoBehaviour
         }
 
         // Deselecting first clears the Attackable marks on neighbours before the fight.
-        if (Selected ) 
+        if (Selected)
         {
             Select();
         }
@@ -180,7 +180,7 @@ public class AreaScript : MonoBehaviour
 
         if (Fighting)
         {
-            targetColor = new Color(0f, 0f, 0f, 1f);
+            targetColor = Color.black;
         }
 
         lineRenderer.material.color = targetColor;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Linq;
-using System.Xml.Serialization;
 using System.Collections.Generic;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
-using System.Xml.Serialization;
 using System.IO;
 
 /// <summary>
@@ -129,8 +128,8 @@ public class GameController : MonoBehaviour
 		for (int i = 0; i < Factions.Length; i++) {
 			GameObject prefab = ResourceFetcher.FetchDicePrefab (1);
 			GameObject spawnedDice = (GameObject)Instantiate (prefab, SpawnPosition, prefab.transform.rotation);
-			var scaler = spawnedDice.AddComponent<TurnIndicator> ();
-			scaler.Setup (i, Factions [i]);
+			var turnIndicator = spawnedDice.AddComponent<TurnIndicator> ();
+			turnIndicator.Setup (i, Factions [i]);
 
 			GameObject textGameObject = new GameObject ("Text", new System.Type[]{ typeof(TextMesh) });
 			textGameObject.transform.position = SpawnPosition + new Vector3 (0f, -1f, 0f);
@@ -139,7 +138,7 @@ public class GameController : MonoBehaviour
 
 			if (UICamera != null) {
 				spawnedDice.layer = UICamera.layer;
-				scaler.transform.parent = UICamera.transform;
+				spawnedDice.transform.parent = UICamera.transform;
 				textGameObject.transform.parent = UICamera.transform;
 				textGameObject.layer = UICamera.layer;
 			}
@@ -218,9 +217,7 @@ public class GameController : MonoBehaviour
 		} while(Areas.Count (area => area.FactionIndex == Turn) < 1);
 
 		// Coming back to the same faction means only one faction is left, so no save is written.
-		if (Turn == startingTurn) {
-
-		} else {
+		if (Turn != startingTurn) {
 			SaveGame ();
 		}
 	}

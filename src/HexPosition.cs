@@ -33,7 +33,7 @@ public class HexPosition {
     }
 
     public Vector3 WorldPosition {
-        get { return new Vector3(WorldX, WorldY, 0); }
+        get { return new Vector3(WorldX, WorldY, WorldZ); }
     }
 
     /// <summary>
@@ -90,8 +90,7 @@ public class HexPosition {
 
         var x = Mathf.RoundToInt(devX);
         var y = Mathf.RoundToInt(devY);
-        var result = new HexPosition(x, y);
-        return result;
+        return new HexPosition(x, y);
     }
 
     public static bool operator ==(HexPosition a, HexPosition b) {
