@@ -74,23 +74,23 @@ public class CameraScript : MonoBehaviour {
             return;
         }
         var mousePosition = Input.mousePosition;
-        var vector3 = Vector3.zero;
+        var move = Vector3.zero;
         if (mousePosition.x < MouseMargin || Input.GetKey(KeyCode.A) || Input.GetKey(KeyCode.LeftArrow)) {
-            vector3 += Vector3.left * MouseSpeed;
+            move += Vector3.left * MouseSpeed;
         }
         if (mousePosition.x > Screen.width - MouseMargin || Input.GetKey(KeyCode.D) || Input.GetKey(KeyCode.RightArrow)) {
-            vector3 += Vector3.right * MouseSpeed;
+            move += Vector3.right * MouseSpeed;
         }
         if (mousePosition.y > Screen.height - MouseMargin || Input.GetKey(KeyCode.W) || Input.GetKey(KeyCode.UpArrow)) {
-            vector3 += Vector3.up * MouseSpeed;
+            move += Vector3.up * MouseSpeed;
         }
         if (mousePosition.y < MouseMargin || Input.GetKey(KeyCode.S) || Input.GetKey(KeyCode.DownArrow)) {
-            vector3 += Vector3.down * MouseSpeed;
+            move += Vector3.down * MouseSpeed;
         }
         // Inputs below the threshold keep the previous velocity. It then decays through the lerp
         // below, so the camera glides after a key is released.
-        if (vector3.sqrMagnitude > 0.005f) {
-            mouseMoveVelocity = vector3;
+        if (move.sqrMagnitude > 0.005f) {
+            mouseMoveVelocity = move;
         }
         transform.position += mouseMoveVelocity * Time.deltaTime;
         mouseMoveVelocity = Vector3.Lerp(mouseMoveVelocity, Vector3.zero, MouseMoveVelocityDrag * Time.deltaTime);
@@ -162,8 +162,8 @@ public class CameraScript : MonoBehaviour {
         Ray ray = cameraComponent.ScreenPointToRay(mousePosition);
         // This is the ray distance to the z = 0 plane. For example, a camera at z = -10 with
         // direction z of 1 gives 10.
-        var normaliseChange = -transform.position.z / ray.direction.z;
-        var targetPos = ray.GetPoint(normaliseChange);
+        var distance = -transform.position.z / ray.direction.z;
+        var targetPos = ray.GetPoint(distance);
         return new Vector3(targetPos.x, targetPos.y, transform.position.z);
     }
 }

@@ -15,11 +15,11 @@ public class ContinueSpawner : MonoBehaviour {
 		}
 
 		// Uses the same grid layout as the map list in EditorSpawner.
-		string[] path = Directory.GetFiles ("Saves/");
-		for (int i = 0; i < path.Length; i++) {
+		string[] paths = Directory.GetFiles ("Saves/");
+		for (int i = 0; i < paths.Length; i++) {
 			var continueButton = (GameObject)Instantiate (this.ContinueButton, this.transform.position + new Vector3 ((i % Columns) * Width, -(i / Columns) * Height, 0), Quaternion.identity);
 			var script = continueButton.GetComponent<ContinueButton> ();
-			script.Setup (path[i]);
+			script.Setup (paths[i]);
 		}
 	}
 

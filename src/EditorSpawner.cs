@@ -16,11 +16,11 @@ public class EditorSpawner : MonoBehaviour {
 		}
 		// Buttons fill a grid Columns wide. With the defaults, i = 7 sits in column 2, row 1, at
 		// offset (4, -1).
-		string[] path = Directory.GetFiles ("Maps/");
-		for (int i = 0; i < path.Length; i++) {
-			var saveButton = (GameObject)Instantiate (this.ChooseEditorButton, this.transform.position + new Vector3 ((i % Columns) * Width, -(i / Columns) * Height, 0), Quaternion.identity);
-			var script = saveButton.GetComponent<ChooseEditorButton> ();
-			script.Setup (path[i]);
+		string[] paths = Directory.GetFiles ("Maps/");
+		for (int i = 0; i < paths.Length; i++) {
+			var editorButton = (GameObject)Instantiate (this.ChooseEditorButton, this.transform.position + new Vector3 ((i % Columns) * Width, -(i / Columns) * Height, 0), Quaternion.identity);
+			var script = editorButton.GetComponent<ChooseEditorButton> ();
+			script.Setup (paths[i]);
 		}
 	}
 

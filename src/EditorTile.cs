@@ -32,9 +32,9 @@ public class EditorTile : MonoBehaviour
 
     private void Start()
     {
-        this.meshRenderer = base.GetComponent<MeshRenderer>();
+        this.meshRenderer = GetComponent<MeshRenderer>();
 
-        this.textMesh = base.GetComponentInChildren<TextMesh>();
+        this.textMesh = GetComponentInChildren<TextMesh>();
     }
 
     private void Update()

@@ -54,7 +54,7 @@ public class GenerateGameButton : MonoBehaviour {
     // Generates a new game
     GameInfo GenerateGameInfo()
     {
-        const string randomName = "Generated";
+        const string mapName = "Generated";
 
         // Shuffled so faction order, and thus which colour gets index 0, differs each game.
         var factions = new[]
@@ -66,13 +66,13 @@ public class GenerateGameButton : MonoBehaviour {
             new Faction("Dark Green", new Color(0 / 255f, 147 / 255f, 2 / 255f), 0),
             new Faction("Pink", new Color(255 / 255f, 127 / 255f, 254 / 255f), 0),
             new Faction("Light Green", new Color(179 / 255f, 255 / 255f, 1 / 255f), 0)
-        }.OrderBy(set => UnityEngine.Random.value).ToArray();
+        }.OrderBy(faction => UnityEngine.Random.value).ToArray();
 
         // Range with ints excludes the upper bound, so a map gets 15 to 19 areas.
         var areas = new HexArea[Random.Range(15, 20)];
-        var initialNeights = new List<HexPosition>();
+        var initialNeighbours = new List<HexPosition>();
 
-        initialNeights.Add(new HexPosition(0, 0));
+        initialNeighbours.Add(new HexPosition(0, 0));
 
         var unavailableNeighbours = new List<HexPosition>();
 
@@ -83,7 +83,7 @@ public class GenerateGameButton : MonoBehaviour {
             {
                 // Picks the first faction that owns no area yet, so every faction gets an area
                 // before any random pick is kept; once all are used, the random pick stands.
-                if (areas.All(hex => hex == null || hex.Faction != j))
+                if (areas.All(area => area == null || area.Faction != j))
                 {
                     faction = j;
                     break;
@@ -97,23 +97,23 @@ public class GenerateGameButton : MonoBehaviour {
             var positions = new List<HexPosition>();
             
             // Stops early when no free edge cell remains; the remaining areas stay null.
-            if (initialNeights.Count < 1)
+            if (initialNeighbours.Count < 1)
                 break;
 
-            var shuffedStart = initialNeights.OrderBy(pos => UnityEngine.Random.value).ToArray();
+            var shuffledStart = initialNeighbours.OrderBy(pos => UnityEngine.Random.value).ToArray();
 
-            var root = shuffedStart[0];
+            var root = shuffledStart[0];
             var availableNeighbours = new List<HexPosition>();
 
             positions.Add(root);
             unavailableNeighbours.Add(root);
-            initialNeights.RemoveAll(neighbour => neighbour == root);
-            // initialNeights is the shared frontier for seeding later areas; availableNeighbours
-            // only grows the current one, so areas stay contiguous.
+            initialNeighbours.RemoveAll(neighbour => neighbour == root);
+            // initialNeighbours is the shared frontier for seeding later areas;
+            // availableNeighbours only grows the current one, so areas stay contiguous.
             availableNeighbours.AddRange(root.Neighbours.Where(neighbour => unavailableNeighbours.All(n2 => neighbour != n2)));
             // Neighbours may be added several times, which weights them in the shuffle; RemoveAll
             // clears every copy once a cell is taken.
-            initialNeights.AddRange(root.Neighbours.Where(neighbour => unavailableNeighbours.All(n2 => neighbour != n2)));
+            initialNeighbours.AddRange(root.Neighbours.Where(neighbour => unavailableNeighbours.All(n2 => neighbour != n2)));
 
             for (int j = 1; j < tiles; j++)
             {
@@ -125,15 +125,14 @@ public class GenerateGameButton : MonoBehaviour {
                 positions.Add(shuffled[0]);
                 unavailableNeighbours.Add(shuffled[0]);
                 availableNeighbours.RemoveAll(neighbour => neighbour == shuffled[0]);
-                initialNeights.RemoveAll(neighbour => neighbour == shuffled[0]);
+                initialNeighbours.RemoveAll(neighbour => neighbour == shuffled[0]);
                 availableNeighbours.AddRange(shuffled[0].Neighbours.Where(neighbour => unavailableNeighbours.All(n2 => neighbour != n2)));
-                initialNeights.AddRange(shuffled[0].Neighbours.Where(neighbour => unavailableNeighbours.All(n2 => neighbour != n2)));
+                initialNeighbours.AddRange(shuffled[0].Neighbours.Where(neighbour => unavailableNeighbours.All(n2 => neighbour != n2)));
             }
             areas[i] = new HexArea(positions.ToArray(), name, size, faction, false);
         }
 
-        var newGame = new GameInfo(randomName, factions, areas, 0, new Bridge[0], 0);
-        return newGame;
+        return new GameInfo(mapName, factions, areas, 0, new Bridge[0], 0);
     }
 
     string GenerateName()

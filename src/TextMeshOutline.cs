@@ -20,17 +20,17 @@ public class TextMeshOutline : MonoBehaviour {
         // One child per GetOffset direction. Each copies the text's material so it renders with
         // the same font.
         for (int i = 0; i < 8; i++) {
-            var gObject = new GameObject("outline", typeof(TextMesh));
-            gObject.transform.parent = transform;
-            gObject.transform.localScale = new Vector3(1, 1, 1);
+            var outline = new GameObject("outline", typeof(TextMesh));
+            outline.transform.parent = transform;
+            outline.transform.localScale = new Vector3(1, 1, 1);
             // Same layer, so cameras that cull by layer show the outline together with the text.
-            gObject.layer = gameObject.layer;
-            var furtherMeshRenderer = gObject.GetComponent<MeshRenderer>();
-            furtherMeshRenderer.material = new Material(meshRenderer.material);
-            furtherMeshRenderer.shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.Off;
-            furtherMeshRenderer.receiveShadows = false;
-            furtherMeshRenderer.sortingLayerID = meshRenderer.sortingLayerID;
-            furtherMeshRenderer.sortingLayerName = meshRenderer.sortingLayerName;
+            outline.layer = gameObject.layer;
+            var outlineMeshRenderer = outline.GetComponent<MeshRenderer>();
+            outlineMeshRenderer.material = new Material(meshRenderer.material);
+            outlineMeshRenderer.shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.Off;
+            outlineMeshRenderer.receiveShadows = false;
+            outlineMeshRenderer.sortingLayerID = meshRenderer.sortingLayerID;
+            outlineMeshRenderer.sortingLayerName = meshRenderer.sortingLayerName;
         }
     }
 
@@ -58,8 +58,8 @@ public class TextMeshOutline : MonoBehaviour {
             tMesh.offsetZ = textMesh.offsetZ + 1;
 
             // World-space offset scaled by Size. Diagonal copies sit sqrt(2) * Size away.
-            var mod = GetOffset(i) * Size;
-            var pos = transform.position + mod;
+            var offset = GetOffset(i) * Size;
+            var pos = transform.position + offset;
 
             tMesh.transform.position = pos;
 

@@ -8,7 +8,7 @@ using System.Linq;
 public class TurnIndicator : MonoBehaviour
 {
 		int faction;
-		Vector3 targetVector3;
+		Vector3 targetScale;
 		Vector3 originalScale;
 		MeshRenderer meshRenderer;
 
@@ -25,16 +25,16 @@ public class TurnIndicator : MonoBehaviour
 				int ownedAreas = GameController.I == null ? 0 : GameController.I.Areas.Count (area => area.FactionIndex == faction);
 				bool isTurn = GameController.I != null && GameController.I.Turn == faction;
 
-				this.targetVector3 = isTurn ? (originalScale * 1.5f) : originalScale;
+				this.targetScale = isTurn ? (originalScale * 1.5f) : originalScale;
 				if (ownedAreas < 1) {
-						this.targetVector3 = originalScale * 0.35f;
+						this.targetScale = originalScale * 0.35f;
 						isTurn = false;
 						if (meshRenderer != null) {
 							// Nothing here restores the faction colour, which only Setup sets.
 							meshRenderer.material.color = new Color (.35f, .35f, .35f, 1f);
 						}
 				}
-				transform.localScale = Vector3.Lerp (transform.localScale, this.targetVector3, 5 * Time.deltaTime);
+				transform.localScale = Vector3.Lerp (transform.localScale, this.targetScale, 5 * Time.deltaTime);
 				transform.rotation = isTurn ? Quaternion.Euler (transform.rotation.eulerAngles.x, transform.rotation.eulerAngles.y + 30 * Time.deltaTime, transform.rotation.eulerAngles.z) : transform.rotation;
 		}
 
@@ -47,7 +47,7 @@ public class TurnIndicator : MonoBehaviour
 				this.faction = id;
 				// Setup must run before the first Update, because it records the prefab's scale as
 				// the base.
-				this.targetVector3 = this.transform.localScale;
+				this.targetScale = this.transform.localScale;
 				this.originalScale = this.transform.localScale;
 		}
 }
