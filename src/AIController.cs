@@ -36,7 +36,7 @@ public class AIController : MonoBehaviour
         UpdateTime = Time.time + AIDelay;
 
         // Strongest areas act first, so large stacks take the first attack.
-        var attackableAreas = GameController.I.Areas.Where(area => area.CanAttack).OrderBy(area => -area.Dice); // deal with the strongest ones first...
+        var attackableAreas = GameController.I.Areas.Where(area => area.CanAttack).OrderBy(area => -area.Dice);
 
         foreach (var area in attackableAreas)
         {
@@ -49,13 +49,13 @@ public class AIController : MonoBehaviour
 
             // Targets must be weaker unless the attacker has 8 dice; the strongest such target
             // wins, and -1 marks ineligible ones.
-            int maxCon = connections.Max(connection => connection.Dice < area.Dice || area.Dice >= 8 ? connection.Dice : -1);
+            int maxConnectionDice = connections.Max(connection => connection.Dice < area.Dice || area.Dice >= 8 ? connection.Dice : -1);
 
             foreach (var connection in connections)
             {
                 // Random.value above FailChance skips the target this pass; if every chance fails
                 // the turn ends early.
-                if (connection.Dice == maxCon && Random.value > FailChance)
+                if (connection.Dice == maxConnectionDice && Random.value > FailChance)
                 {
                     area.Attack(connection);
                     return;

@@ -42,9 +42,9 @@ public class StructureIndicator : MonoBehaviour
 			}
 			// The final tint is 0.9 * 0.75 = 0.675 of the faction colour, with alpha forced to 1.
 			color *= 0.9f;
-			float stuffToMakeTheSpriteColorDarker = 0.75f;
+			float darkenRate = 0.75f;
 
-			spriteRenderer.color = new Color (color.r * stuffToMakeTheSpriteColorDarker, color.g * stuffToMakeTheSpriteColorDarker, color.b * stuffToMakeTheSpriteColorDarker, 1.0f);
+			spriteRenderer.color = new Color (color.r * darkenRate, color.g * darkenRate, color.b * darkenRate, 1.0f);
 
 		}
 	}
