@@ -106,8 +106,6 @@ namespace UnityEngine
         public void SetWidth(float start, float end) => startWidth = start;
 
         public void SetColors(Color start, Color end) => startColor = start;
-
-        internal override Color ShownColor => startColor;
     }
 
     public enum TextAlignment { Left, Center }
