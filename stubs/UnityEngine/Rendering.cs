@@ -96,16 +96,14 @@ namespace UnityEngine
     {
         public bool useWorldSpace = true;
         Vector3[] positions = new Vector3[0];
-        Color startColor = Color.white;
-        float startWidth;
 
         public void SetVertexCount(int count) => Array.Resize(ref positions, count);
 
         public void SetPosition(int index, Vector3 position) => positions[index] = position;
 
-        public void SetWidth(float start, float end) => startWidth = start;
+        public void SetWidth(float start, float end) { }
 
-        public void SetColors(Color start, Color end) => startColor = start;
+        public void SetColors(Color start, Color end) { }
     }
 
     public enum TextAlignment { Left, Center }
